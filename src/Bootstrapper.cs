@@ -1,6 +1,7 @@
 using Dispatch.Services.Host;
 using Dispatch.Services.Logging;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using Dranetia.Phoenix.PluginHostInterfaces;
 using Prism.Logging;
 using Prism.Unity;

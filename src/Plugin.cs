@@ -1,5 +1,5 @@
 using Dispatch.Services.Host;
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.PluginHostInterfaces;
 using Prism.Logging;
 using Prism.Mvvm;

@@ -12,7 +12,7 @@ namespace Dispatch.Common
         /// Returns Base64 text of the binary form so it can be written as a text file. Any failure
         /// gives an empty string, not null.
         /// </summary>
-        public static string Serialize<T>(T obj)
+        public static string Serialize<T>(this T obj)
         {
             string str = string.Empty;
 
@@ -36,7 +36,7 @@ namespace Dispatch.Common
         /// Returns null on bad Base64, on a type the binder rejects, or on a result that is not a
         /// T.
         /// </summary>
-        public static T Deserialize<T>(string str) where T : class
+        public static T Deserialize<T>(this string str) where T : class
         {
             T retVal = null;
 

@@ -4,7 +4,8 @@ using Dispatch.Properties;
 using Dispatch.Services.Dispatch;
 using Dispatch.Services.Dispatch.Adam6060;
 using Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Resolution;
 
 namespace Dispatch.ViewModels
 {

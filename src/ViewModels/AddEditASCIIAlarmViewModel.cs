@@ -1,7 +1,7 @@
 using Dispatch.Models;
 using Dispatch.Services.Dispatch.ASCII;
 using Dispatch.Services.Dispatch;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Dispatch.ViewModels
 {

@@ -2,7 +2,7 @@ using Dispatch.Models;
 using Dispatch.Services.Dispatch;
 using Dispatch.Services.Dispatch.ASCII;
 using Dispatch.Services.Logging;
-using Microsoft.Practices.Unity;
+using Unity;
 using Prism.Commands;
 using System;
 

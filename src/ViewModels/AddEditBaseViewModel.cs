@@ -43,6 +43,7 @@ namespace Dispatch.ViewModels
       if ( navigationContext.NavigationService.Region.Name == Properties.Resources._RegionDispatchEditItem )
       {
         IsEdit = true;
+        OnPropertyChanged( "IsEdit" );
         var model = navigationContext.Parameters[Properties.Resources._ArgsDispatchModel];
         if ( model != null )
         {

@@ -1,7 +1,7 @@
 using Dispatch.Models;
 using Dispatch.Services.Dispatch;
 using Dispatch.Services.Dispatch.HttpRequest;
-using Microsoft.Practices.Unity;
+using Unity;
 using Prism.Commands;
 using System;
 

@@ -4,7 +4,7 @@ using Prism.Mvvm;
 using Prism.Regions;
 using Dispatch.Common;
 using Dispatch.Models;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Collections.Generic;
 using System.Windows.Threading;
 using Dispatch.Services.Host;

@@ -29,6 +29,7 @@ namespace Dispatch.ViewModels
             // A parameter of another type leaves the model null, and the DispatchItem getters in
             // subclasses would then throw.
             _dispatchModel = dispatchItemObj as DispatchItemModel;
+            OnPropertyChanged("DispatchItem");
          }
       }
    }

@@ -22,5 +22,13 @@ namespace Dispatch.Views
          // set-up managers.
          DataContext = viewModel;
       }
+
+      /// <summary>
+      /// A selection change edits the selected action; no selection (null) clears the edit pane.
+      /// </summary>
+      private void DispatchList_SelectionChanged(object sender, SelectionChangedEventArgs e)
+      {
+         (DataContext as ConfigureViewModel)?.EditItemCmd.Execute(dispatchList.SelectedItem);
+      }
    }
 }

@@ -8,7 +8,7 @@ using System.Windows;
 using Dispatch.Common;
 using Dispatch.Services.Dispatch.ASCII;
 using Dispatch.Services.Logging;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Dispatch.Services.Dispatch
 {

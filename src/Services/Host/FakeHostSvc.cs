@@ -1,4 +1,5 @@
 using Dispatch.Services.Logging;
+using PluginHost;
 
 namespace Dispatch.Services.Host
 {

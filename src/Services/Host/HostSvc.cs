@@ -1,4 +1,5 @@
 using Dranetia.Phoenix.PluginHostInterfaces;
+using PluginHost;
 
 namespace Dispatch.Services.Host
 {

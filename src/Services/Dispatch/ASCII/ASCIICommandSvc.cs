@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using Dispatch.Common;
 using Dispatch.Properties;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Dispatch.Services.Dispatch.ASCII
 {

@@ -8,7 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Dispatch.Common;
 using Dispatch.Properties;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Dispatch.Services.Dispatch.Adam6060
 {

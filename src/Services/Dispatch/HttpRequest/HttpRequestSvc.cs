@@ -1,5 +1,5 @@
 using System;
-using Microsoft.Practices.Unity;
+using Unity;
 using Dispatch.Services.Logging;
 using System.Linq;
 using System.Net.Http;
