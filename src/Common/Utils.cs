@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
+using Dispatch.Services.Dispatch;
+using Dispatch.Services.Dispatch.ASCII;
+using Dispatch.Services.Dispatch.Adam6060;
+using Dispatch.Services.Dispatch.HttpRequest;
 
 namespace Dispatch.Common
 {
@@ -62,13 +66,15 @@ namespace Dispatch.Common
 
     /// <summary>
     /// This allows us to change the dll name without causing an error loading the code.
-    /// Only the types that make up the configuration store may be loaded.
+    /// Only the types that make up the stored configuration may be loaded: the settings store and
+    /// the saved actions.
     /// </summary>
     internal class SneakySerializationBinder : SerializationBinder
     {
         /// <summary>
-        /// A serialized Dictionary also records its pairs array and comparer type. Removing any of
-        /// these entries makes every load fail.
+        /// A serialized Dictionary also records its pairs array and comparer type. The action list
+        /// records its element type, each action its relays or alarms as a list of strings, and an
+        /// HTTP request its info and verb. Removing any of these entries makes those loads fail.
         /// </summary>
         private static readonly HashSet<Type> AllowedTypes = new HashSet<Type>
         {
@@ -76,7 +82,16 @@ namespace Dispatch.Common
             typeof(string),
             typeof(KeyValuePair<string, string>),
             typeof(KeyValuePair<string, string>[]),
-            EqualityComparer<string>.Default.GetType()
+            EqualityComparer<string>.Default.GetType(),
+            typeof(List<string>),
+            typeof(List<IDispatchSvc>),
+            typeof(IDispatchSvc),
+            typeof(A6060DispatchSvc),
+            typeof(ASCIIAlarmDispatchSvc),
+            typeof(ASCIICommandSvc),
+            typeof(HttpRequestSvc),
+            typeof(HttpRequestInfo),
+            typeof(HttpRequestInfo.VerbType)
         };
 
         public override Type BindToType(string assemblyName, string typeName)
