@@ -187,11 +187,11 @@ namespace Dispatch
             // dictionaries therefore come after Constants and Colors and override them.
             string[] resources = new string[]
             {
-                "Resources/Constants.xaml",
-                "Resources/Colors.xaml",
-                "Resources/UXGGlobalStyles.xaml",
-                "Resources/GlobalStyles.xaml",
-                "Resources/PluginMasterStyles.xaml"
+                "/Dispatch;component/Resources/Constants.xaml",
+                "/Dispatch;component/Resources/Colors.xaml",
+                "/Dispatch;component/Resources/UXGGlobalStyles.xaml",
+                "/Dispatch;component/Resources/GlobalStyles.xaml",
+                "/Dispatch;component/Resources/PluginMasterStyles.xaml"
             };
 
             // Each pass appends, so calling this twice would merge duplicate dictionaries. It runs
