@@ -10,10 +10,8 @@ namespace Advantech.Adam
     /// </summary>
     public class AdamSocket
     {
-        private readonly object _sync = new object();
         private readonly Modbus _modbus;
         private TcpClient _client;
-        private NetworkStream _stream;
         private int _connectTimeout = 3000;
         private int _sendTimeout = 3000;
         private int _receiveTimeout = 3000;
@@ -31,69 +29,41 @@ namespace Advantech.Adam
         /// </summary>
         public bool Connected
         {
-            get
-            {
-                lock (_sync)
-                {
-                    return _client != null && _client.Connected;
-                }
-            }
+            get { return _client != null && _client.Connected; }
         }
 
         /// <summary>
-        /// Sets the connect, send and receive timeouts in milliseconds (0 or less waits forever).
+        /// Sets the connect, send and receive timeouts of the next Connect, in milliseconds.
         /// </summary>
         public void SetTimeout(int connectTimeout, int sendTimeout, int receiveTimeout)
         {
-            lock (_sync)
-            {
-                _connectTimeout = connectTimeout;
-                _sendTimeout = sendTimeout;
-                _receiveTimeout = receiveTimeout;
-                if (_client != null)
-                {
-                    ApplyTimeouts(_client);
-                }
-            }
+            _connectTimeout = connectTimeout;
+            _sendTimeout = sendTimeout;
+            _receiveTimeout = receiveTimeout;
         }
 
         /// <summary>
-        /// Connects to the module; false (and unconnected) when refused, unreachable or timed out.
-        /// Only ProtocolType.Tcp is supported.
+        /// Connects to the module over TCP; false (and unconnected) when refused, unreachable or
+        /// timed out.
         /// </summary>
         public bool Connect(string ipAddress, ProtocolType protocolType, int port)
         {
-            if (protocolType != ProtocolType.Tcp)
-            {
-                return false;
-            }
             Disconnect();
 
-            var client = new TcpClient();
+            var client = new TcpClient { SendTimeout = _sendTimeout, ReceiveTimeout = _receiveTimeout };
             try
             {
                 IAsyncResult pending = client.BeginConnect(ipAddress, port, null, null);
-                int wait = _connectTimeout > 0 ? _connectTimeout : System.Threading.Timeout.Infinite;
-                if (!pending.AsyncWaitHandle.WaitOne(wait))
+                if (!pending.AsyncWaitHandle.WaitOne(_connectTimeout))
                 {
                     client.Close();
                     return false;
                 }
                 client.EndConnect(pending);
-                ApplyTimeouts(client);
-                lock (_sync)
-                {
-                    _client = client;
-                    _stream = client.GetStream();
-                }
+                _client = client;
                 return true;
             }
             catch (SocketException)
-            {
-                client.Close();
-                return false;
-            }
-            catch (ObjectDisposedException)
             {
                 client.Close();
                 return false;
@@ -105,21 +75,13 @@ namespace Advantech.Adam
         /// </summary>
         public bool Disconnect()
         {
-            lock (_sync)
+            if (_client == null)
             {
-                if (_client == null)
-                {
-                    return false;
-                }
-                if (_stream != null)
-                {
-                    _stream.Close();
-                }
-                _client.Close();
-                _stream = null;
-                _client = null;
-                return true;
+                return false;
             }
+            _client.Close();
+            _client = null;
+            return true;
         }
 
         /// <summary>
@@ -135,19 +97,7 @@ namespace Advantech.Adam
         /// </summary>
         internal NetworkStream Stream
         {
-            get
-            {
-                lock (_sync)
-                {
-                    return _client != null && _client.Connected ? _stream : null;
-                }
-            }
-        }
-
-        private void ApplyTimeouts(TcpClient client)
-        {
-            client.SendTimeout = _sendTimeout > 0 ? _sendTimeout : 0;
-            client.ReceiveTimeout = _receiveTimeout > 0 ? _receiveTimeout : 0;
+            get { return Connected ? _client.GetStream() : null; }
         }
     }
 }

@@ -17,7 +17,6 @@ namespace Advantech.Adam
         private const byte UnitId = 1;
 
         private readonly AdamSocket _socket;
-        private readonly object _sync = new object();
         private ushort _transactionId;
 
         internal Modbus(AdamSocket socket)
@@ -31,12 +30,7 @@ namespace Advantech.Adam
         /// </summary>
         public bool ReadCoilStatus(int startIndex, int totalPoints, out bool[] data)
         {
-            data = new bool[Math.Max(totalPoints, 0)];
-            if (startIndex < 1 || startIndex > 65536 || totalPoints < 1 || totalPoints > 2000
-                || startIndex - 1 + totalPoints > 65536)
-            {
-                return false;
-            }
+            data = new bool[totalPoints];
 
             int address = startIndex - 1;
             byte[] request = { ReadCoils, (byte)(address >> 8), (byte)address,
@@ -60,11 +54,6 @@ namespace Advantech.Adam
         /// </summary>
         public bool ForceSingleCoil(int index, bool data)
         {
-            if (index < 1 || index > 65536)
-            {
-                return false;
-            }
-
             int address = index - 1;
             byte[] request = { WriteSingleCoil, (byte)(address >> 8), (byte)address,
                 (byte)(data ? 0xFF : 0x00), 0x00 };
@@ -89,49 +78,46 @@ namespace Advantech.Adam
         /// </summary>
         private byte[] Transact(byte[] pdu)
         {
-            lock (_sync)
+            NetworkStream stream = _socket.Stream;
+            if (stream == null)
             {
-                NetworkStream stream = _socket.Stream;
-                if (stream == null)
-                {
-                    return null;
-                }
+                return null;
+            }
 
-                ushort id = ++_transactionId;
-                int length = pdu.Length + 1;
-                var frame = new byte[7 + pdu.Length];
-                frame[0] = (byte)(id >> 8);
-                frame[1] = (byte)id;
-                frame[4] = (byte)(length >> 8);
-                frame[5] = (byte)length;
-                frame[6] = UnitId;
-                Buffer.BlockCopy(pdu, 0, frame, 7, pdu.Length);
+            ushort id = ++_transactionId;
+            int length = pdu.Length + 1;
+            var frame = new byte[7 + pdu.Length];
+            frame[0] = (byte)(id >> 8);
+            frame[1] = (byte)id;
+            frame[4] = (byte)(length >> 8);
+            frame[5] = (byte)length;
+            frame[6] = UnitId;
+            Buffer.BlockCopy(pdu, 0, frame, 7, pdu.Length);
 
-                try
-                {
-                    stream.Write(frame, 0, frame.Length);
+            try
+            {
+                stream.Write(frame, 0, frame.Length);
 
-                    byte[] header = ReadExactly(stream, 7);
-                    int replyId = (header[0] << 8) | header[1];
-                    int protocol = (header[2] << 8) | header[3];
-                    int replyLength = (header[4] << 8) | header[5];
-                    if (replyId != id || protocol != 0 || replyLength < 3 || replyLength > 254
-                        || header[6] != UnitId)
-                    {
-                        _socket.Disconnect();
-                        return null;
-                    }
-
-                    byte[] reply = ReadExactly(stream, replyLength - 1);
-                    // An exception reply (function | 0x80) or any other function means failure.
-                    return reply[0] == pdu[0] ? reply : null;
-                }
-                catch (Exception ex) when (ex is IOException || ex is SocketException
-                    || ex is ObjectDisposedException)
+                byte[] header = ReadExactly(stream, 7);
+                int replyId = (header[0] << 8) | header[1];
+                int protocol = (header[2] << 8) | header[3];
+                int replyLength = (header[4] << 8) | header[5];
+                if (replyId != id || protocol != 0 || replyLength < 3 || replyLength > 254
+                    || header[6] != UnitId)
                 {
                     _socket.Disconnect();
                     return null;
                 }
+
+                byte[] reply = ReadExactly(stream, replyLength - 1);
+                // An exception reply (function | 0x80) or any other function means failure.
+                return reply[0] == pdu[0] ? reply : null;
+            }
+            catch (Exception ex) when (ex is IOException || ex is SocketException
+                || ex is ObjectDisposedException)
+            {
+                _socket.Disconnect();
+                return null;
             }
         }
 

@@ -32,10 +32,6 @@ namespace Microsoft.VisualStudio.Services.WebApi
 
         private static Task<HttpResponseMessage> Send(HttpClient client, HttpMethod method, string requestUri, HttpContent content)
         {
-            if (client == null)
-            {
-                throw new ArgumentNullException(nameof(client));
-            }
             var request = new HttpRequestMessage(method, new Uri(requestUri, UriKind.RelativeOrAbsolute))
             {
                 Content = content

@@ -4,30 +4,12 @@ using System.Windows.Input;
 
 namespace Prism.Commands
 {
-    /// <summary>Command that runs an action; it can always execute.</summary>
-    public class DelegateCommand : ICommand
+    /// <summary>Command that runs an action, whatever its parameter; it can always execute.</summary>
+    public class DelegateCommand : DelegateCommand<object>
     {
-        private readonly Action _execute;
-
         public DelegateCommand(Action execute)
+            : base(parameter => execute())
         {
-            _execute = execute ?? throw new ArgumentNullException(nameof(execute));
-        }
-
-        public event EventHandler CanExecuteChanged
-        {
-            add { }
-            remove { }
-        }
-
-        public bool CanExecute(object parameter)
-        {
-            return true;
-        }
-
-        public void Execute(object parameter)
-        {
-            _execute();
         }
     }
 

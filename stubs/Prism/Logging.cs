@@ -29,7 +29,7 @@ namespace Prism.Logging
     }
 
     /// <summary>Logger that writes each message as one line to a TextWriter.</summary>
-    public class TextLogger : ILoggerFacade, IDisposable
+    public class TextLogger : ILoggerFacade
     {
         private readonly TextWriter _writer;
 
@@ -42,12 +42,6 @@ namespace Prism.Logging
         public void Log(string message, Category category, Priority priority)
         {
             _writer.WriteLine(message);
-        }
-
-        /// <summary>Disposes the writer.</summary>
-        public void Dispose()
-        {
-            _writer.Dispose();
         }
     }
 }
