@@ -39,9 +39,10 @@ namespace Dispatch.Converters
         {
             string converterParameter  = parameter.ToString();
 
-            // Only the UDP and TCP parameters are written back. Any other parameter leaves the
-            // source unchanged.
-            if (converterParameter == Resources._UDP || converterParameter == Resources._TCP)
+            // Only the checked button's UDP or TCP parameter is written back. An unchecked button's
+            // false, or any other parameter, leaves the source unchanged.
+            if ((bool)value &&
+                (converterParameter == Resources._UDP || converterParameter == Resources._TCP))
             {
                 return converterParameter;
             }

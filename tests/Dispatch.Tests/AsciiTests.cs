@@ -2,6 +2,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Dispatch.Properties;
 using Dispatch.Services.Dispatch;
@@ -18,10 +19,14 @@ namespace Dispatch.Tests
     {
         private readonly IUnityContainer _container = TestContainer.Create();
 
+        /// <summary>
+        /// Reads one message, then drops the connection with a reset.
+        /// </summary>
         private static string Receive(TcpListener listener, int length)
         {
             using (TcpClient client = listener.AcceptTcpClient())
             {
+                client.LingerState = new LingerOption(true, 0);
                 var buffer = new byte[length];
                 int read = 0;
                 while (read < length)
@@ -50,6 +55,10 @@ namespace Dispatch.Tests
             var alarm = Alarm(((IPEndPoint)listener.LocalEndpoint).Port, Resources._TCP);
 
             Assert.Equal(new[] { "Alarm 3", "Alarm 5", "Alarm -2" }, alarm.Children.Select(c => c.Name));
+            Assert.True(await alarm.Children[1].Trigger());
+            Assert.Equal("5Ea", Receive(listener, 3));
+            Thread.Sleep(100);
+            Assert.False(await alarm.Children[1].Trigger());
             Assert.True(await alarm.Children[1].Trigger());
             Assert.Equal("5Ea", Receive(listener, 3));
 
@@ -98,7 +107,20 @@ namespace Dispatch.Tests
             Assert.True(await command.Trigger());
             Assert.True(command.IsEnabled);
             Assert.Equal("OPEN 2\r", Receive(listener, 7));
+            Thread.Sleep(100);
+            Assert.False(await command.Trigger());
+
+            var other = new TcpListener(IPAddress.Loopback, 0);
+            other.Start();
+            command.Port = ((IPEndPoint)other.LocalEndpoint).Port;
+            Assert.True(await command.Trigger());
+            Assert.Equal("OPEN 2\r", Receive(other, 7));
+            Thread.Sleep(100);
+            Assert.False(await command.Trigger());
+            Assert.True(await command.Trigger());
+            Assert.Equal("OPEN 2\r", Receive(other, 7));
             listener.Stop();
+            other.Stop();
         }
     }
 }

@@ -30,13 +30,14 @@ namespace Dispatch.Tests
             var relays = new A6060DispatchSvc("127.0.0.1") { Name = "Gate" };
             var alarm = new ASCIIAlarmDispatchSvc { Name = "Panel", IPAddress = "127.0.0.1", Port = 4000, Connection = Resources._UDP, Alarms = "3,5" };
             var command = new ASCIICommandSvc { Name = "Lights", IPAddress = "127.0.0.1", Port = 4001, Command = "ON" };
+            var empty = new ASCIIAlarmDispatchSvc { Name = "No alarms yet" };
             var http = new HttpRequestSvc { Name = "Hook" };
             http.RequestInfo.Verb = HttpRequestInfo.VerbType.PUT;
             http.RequestInfo.URI = "http://127.0.0.1:8080/a";
             http.RequestInfo.Headers = "Accept: text/plain";
             http.RequestInfo.Payload = "on";
             BaseViewModel.DispatchItemCol.Clear();
-            foreach (IDispatchSvc svc in new IDispatchSvc[] { relays, alarm, command, http })
+            foreach (IDispatchSvc svc in new IDispatchSvc[] { relays, alarm, command, http, empty })
             {
                 BaseViewModel.DispatchItemCol.Add(new DispatchItemModel(svc));
             }
@@ -65,6 +66,7 @@ namespace Dispatch.Tests
             Assert.Equal("Hook", http2.Name);
             Assert.Equal(new object[] { HttpRequestInfo.VerbType.PUT, "http://127.0.0.1:8080/a", "Accept: text/plain", "on" },
                 new object[] { http2.RequestInfo.Verb, http2.RequestInfo.URI, http2.RequestInfo.Headers, http2.RequestInfo.Payload });
+            Assert.Empty(Assert.IsType<ASCIIAlarmDispatchSvc>(loaded[4]).Children);
             BaseViewModel.DispatchItemCol.Clear();
         }
 

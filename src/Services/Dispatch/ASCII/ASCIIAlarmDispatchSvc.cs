@@ -188,7 +188,8 @@ namespace Dispatch.Services.Dispatch.ASCII
             Children = new List<IDispatchSvc>();
             // For example, "3, 5,x,3,-2" gives Alarm 3, Alarm 5 and Alarm -2. "x" fails to parse,
             // and the second 3 is skipped as a duplicate name.
-            string[] alarms = _alarms.Split(',');
+            // An alarm list never assigned is saved as null and gives no children.
+            string[] alarms = (_alarms ?? String.Empty).Split(',');
             for (int i = 0; i < alarms.Count(); i++)
             {
                 int num;
@@ -210,7 +211,17 @@ namespace Dispatch.Services.Dispatch.ASCII
             }
         }
 
-
+        /// <summary>
+        /// Closes The Cached Connection, If Any
+        /// </summary>
+        private void CloseWrapper()
+        {
+            if (_asciiWrapper != null)
+            {
+                _asciiWrapper.Dispose();
+                _asciiWrapper = null;
+            }
+        }
 
         #endregion
 
@@ -233,19 +244,22 @@ namespace Dispatch.Services.Dispatch.ASCII
                 try
                 {
                     // The wrapper is cached and rebuilt only when the connection type differs.
-                    // ConnectionType is stored upper-cased, and a changed IP address or port alone
-                    // does not rebuild it.
+                    // ConnectionType is stored upper-cased. A child's address and port are set
+                    // once, when UpdateChildren builds it.
                     if (_asciiWrapper == null 
-                        || _asciiWrapper.ConnectionType != _connection)
+                        || _asciiWrapper.ConnectionType != _connection.ToUpper())
                     {
+                        CloseWrapper();
                         // The constructor throws when it cannot connect. The catch below logs the
                         // error and false is returned.
                         _asciiWrapper = new ASCIIWrapper(_ipAddress, _port, _connection);
                     }
-                    _asciiWrapper.TriggerAlarm(_alarmNumber);
-                    // Success means no exception was thrown. The bool returned by TriggerAlarm is
-                    // not used.
-                    success = true;
+                    // A failed send closes the connection, so the next trigger connects again.
+                    success = _asciiWrapper.TriggerAlarm(_alarmNumber);
+                    if (!success)
+                    {
+                        CloseWrapper();
+                    }
                 }
                 catch (Exception e)
                 {
@@ -281,6 +295,9 @@ namespace Dispatch.Services.Dispatch.ASCII
 
         protected override void Dispose(bool disposing)
         {
+            // The alarm list is disposed with its children, and each child closes its connection.
+            Children.ForEach((child) => child.Dispose());
+            CloseWrapper();
             base.Dispose(disposing);
         }
         #endregion

@@ -89,6 +89,8 @@ namespace Dispatch.Services.Dispatch.ASCII
                 if (_ipAddress != value)
                 {
                     _ipAddress = value;
+                    // A cached connection still goes to the old address, so it is closed.
+                    CloseWrapper();
                     FirePropertyChanged("IPAddress");
                 }
             }
@@ -108,6 +110,7 @@ namespace Dispatch.Services.Dispatch.ASCII
                 if (_port != value)
                 {
                     _port = value;
+                    CloseWrapper();
                     FirePropertyChanged("Port");
                 }
             }
@@ -172,17 +175,21 @@ namespace Dispatch.Services.Dispatch.ASCII
             {
                 try
                 {
-                    // The wrapper is cached and rebuilt only when the connection type differs. A
-                    // changed IP address or port alone does not rebuild it.
+                    // The wrapper is cached and rebuilt when the connection type differs, which
+                    // ConnectionType stores upper-cased. A new IP address or port closes it.
                     if (_asciiWrapper == null 
-                        || _asciiWrapper.ConnectionType != _connection)
+                        || _asciiWrapper.ConnectionType != _connection.ToUpper())
                     {
+                        CloseWrapper();
                         _asciiWrapper = new ASCIIWrapper(_ipAddress, _port, _connection);
                     }
-                    // The command is sent exactly as entered, with no delimiter appended. Success
-                    // means no exception was thrown; the bool returned by SendCommand is not used.
-                    _asciiWrapper.SendCommand(Command);
-                    success = true;
+                    // The command is sent exactly as entered, with no delimiter appended. A failed
+                    // send closes the connection, so the next trigger connects again.
+                    success = _asciiWrapper.SendCommand(Command);
+                    if (!success)
+                    {
+                        CloseWrapper();
+                    }
                 }
                 catch (Exception e)
                 {
@@ -190,6 +197,18 @@ namespace Dispatch.Services.Dispatch.ASCII
                 }
             }
             return success;
+        }
+
+        /// <summary>
+        /// Closes The Cached Connection, If Any
+        /// </summary>
+        private void CloseWrapper()
+        {
+            if (_asciiWrapper != null)
+            {
+                _asciiWrapper.Dispose();
+                _asciiWrapper = null;
+            }
         }
 
         #endregion
@@ -229,6 +248,7 @@ namespace Dispatch.Services.Dispatch.ASCII
 
         protected override void Dispose(bool disposing)
         {
+            CloseWrapper();
             base.Dispose(disposing);
         }
 

@@ -95,7 +95,8 @@ namespace Dispatch.Services.Dispatch.Adam6060
             // relying on the parent.
             if (Children.Count > 0)
             {
-                _wrapper = IPAddress != Resources._FakeIp ? 
+                // A controller built with the fake-IP sentinel never set IPAddress, so it is null.
+                _wrapper = IPAddress != null && IPAddress != Resources._FakeIp ? 
                     new A6060Wrapper(IPAddress) : new FakeA6060Wrapper();
                 // The first poll runs after 1 s and then every 1 s on a thread-pool thread.
                 _updateTimer = new Timer((obj) => { UpdateStatus(); }, null, 
