@@ -97,11 +97,11 @@ namespace Dispatch.Common
         public override Type BindToType(string assemblyName, string typeName)
         {
             Type objType = null;
-            var executing_assemblyName = System.Reflection.Assembly.GetExecutingAssembly().FullName;
+            var executingAssemblyName = System.Reflection.Assembly.GetExecutingAssembly().FullName;
 
             // The current assembly is tried first so types still resolve after the DLL is renamed.
             // The recorded assembly is the fallback, which covers framework types such as string.
-            objType = Type.GetType(String.Format("{0}, {1}", typeName, executing_assemblyName));
+            objType = Type.GetType(String.Format("{0}, {1}", typeName, executingAssemblyName));
 
             if (objType == null)
             {

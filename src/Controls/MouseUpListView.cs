@@ -32,13 +32,13 @@ namespace Dispatch.Controls
                         {
                             if (Items.Contains(listItem.Content))
                             {
-                                bool CTRL = Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl);
+                                bool ctrl = Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl);
 
                                 int stepIndex = Items.IndexOf(listItem.Content);
 
                                 // Example: item 2 selected, Ctrl+click item 2 gives -1; Ctrl+click
                                 // item 3 gives 3.
-                                this.SelectedIndex = (stepIndex == this.SelectedIndex) && (CTRL == true) ? -1 : stepIndex;
+                                this.SelectedIndex = (stepIndex == this.SelectedIndex) && ctrl ? -1 : stepIndex;
                             }
                         }
                     }

@@ -17,8 +17,8 @@ namespace Dispatch.Services.Logging
     /// </summary>
     protected override void Log( DateTime date, string path, string memberName, int lineNumber, string msg )
     {
-      var mm = $"{date.ToString( "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture )} - {path}:{memberName}:{lineNumber} - {msg}";
-      base.Log( mm, Category.Info, Priority.None );
+      var line = $"{date.ToString( "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture )} - {path}:{memberName}:{lineNumber} - {msg}";
+      base.Log( line, Category.Info, Priority.None );
     }
   }
 }

@@ -68,7 +68,7 @@ namespace Dispatch.Services.Dispatch.ASCII
         /// </summary>
         private static Char TriggerAlarmCommand = 'E';
         private static Char ClearAlarmCommand = 'l';
-        private static Char ASCIIDelimter = 'a';
+        private static Char ASCIIDelimiter = 'a';
 
         // for non-connectionless
         private TcpClient _tcpClient;
@@ -104,7 +104,7 @@ namespace Dispatch.Services.Dispatch.ASCII
             try
             {
                 // For example, alarm 12 becomes "12Ea". ClearAlarm for 12 sends "12la".
-                string value = Convert.ToString(alarm) + TriggerAlarmCommand + ASCIIDelimter;
+                string value = Convert.ToString(alarm) + TriggerAlarmCommand + ASCIIDelimiter;
 
                 success = SendCommand(value);
             }
@@ -128,7 +128,7 @@ namespace Dispatch.Services.Dispatch.ASCII
 
             try
             {
-                string value = Convert.ToString(alarm) + ClearAlarmCommand + ASCIIDelimter;
+                string value = Convert.ToString(alarm) + ClearAlarmCommand + ASCIIDelimiter;
 
                 success = SendCommand(value);
             }

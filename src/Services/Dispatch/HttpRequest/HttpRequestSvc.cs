@@ -74,11 +74,11 @@ namespace Dispatch.Services.Dispatch.HttpRequest
               {
                 if ( item.Contains( ':' ) )
                 {
-                  var ss = item.Split( ':' );
-                  var key = ss[0].Trim();
+                  var parts = item.Split( ':' );
+                  var key = parts[0].Trim();
                   // Rejoins everything after the first colon so values containing colons survive,
                   // e.g. "X-Time: 10:30" gives "10:30".
-                  var val = string.Join( ":", ss, 1, ss.Length - 1 ).Trim();
+                  var val = string.Join( ":", parts, 1, parts.Length - 1 ).Trim();
 
                   if ( key.ToLowerInvariant() == "content-type" )
                   {
