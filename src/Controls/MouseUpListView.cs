@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Media;
 
 namespace Dispatch.Controls
 {
@@ -52,7 +51,7 @@ namespace Dispatch.Controls
         /// </summary>
         protected override void OnPreviewMouseDown(MouseButtonEventArgs e)
         {
-            FrameworkElement element = e.OriginalSource as Visual as FrameworkElement;
+            FrameworkElement element = e.OriginalSource as FrameworkElement;
             if (element != null && element.TemplatedParent is ListViewItem)
                 e.Handled = true;
         }

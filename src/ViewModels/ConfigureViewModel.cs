@@ -110,7 +110,7 @@ namespace Dispatch.ViewModels
             // Saves before the view is removed so edits are persisted whatever happens next.
             SaveItems();
             // Remove ConfigureView from High Priority Region
-            var view = navigationContext.NavigationService.Region.Views.FirstOrDefault(v => !(v as ConfigureView == null));
+            var view = navigationContext.NavigationService.Region.Views.FirstOrDefault(v => v is ConfigureView);
             navigationContext.NavigationService.Region.Remove(view);
             // Throws if the stored dock flag is missing or not "True"/"False".
             bool isDockedRight = bool.Parse(KVStore.PermInstance.Get(Resources._PermIsDockedRight));

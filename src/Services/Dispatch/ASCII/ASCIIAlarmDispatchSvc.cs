@@ -200,7 +200,7 @@ namespace Dispatch.Services.Dispatch.ASCII
                     {
                         Children.Add(new ASCIIAlarmDispatchSvc(this, num)
                         {
-                            Name = String.Format("Alarm {0}", num),
+                            Name = alarmName,
                             IsEnabled = true,
                             IPAddress = _ipAddress,
                             Port = _port,
