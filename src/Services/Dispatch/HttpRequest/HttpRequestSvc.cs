@@ -33,10 +33,10 @@ namespace Dispatch.Services.Dispatch.HttpRequest
       Name = (string)info.GetValue( "Name", typeof( string ) );
       IsEnabled = (bool)info.GetValue( "IsEnabled", typeof( bool ) );
 
-      // RequestInfo is stored as a JSON string rather than a nested object, so it must be read
+      // RequestInfo is stored as a Base64 string rather than a nested object, so it must be read
       // back with the same Common.Utils helper that wrote it.
-      var json = (string)info.GetValue( "RequestInfo", typeof( string ) );
-      RequestInfo = Common.Utils.Deserialize<HttpRequestInfo>( json );
+      var serialized = (string)info.GetValue( "RequestInfo", typeof( string ) );
+      RequestInfo = Common.Utils.Deserialize<HttpRequestInfo>( serialized );
     }
 
     /// <summary>
