@@ -13,7 +13,7 @@ using Xunit;
 namespace Dispatch.Tests
 {
     /// <summary>
-    /// J6 and J7: ASCII alarms and commands reach a loopback peer over TCP or UDP.
+    /// ASCII alarms and commands reach a loopback peer over TCP or UDP.
     /// </summary>
     public class AsciiTests
     {

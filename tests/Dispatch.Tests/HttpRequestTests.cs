@@ -11,7 +11,7 @@ using Xunit;
 namespace Dispatch.Tests
 {
     /// <summary>
-    /// J8: HTTP requests reach a loopback HttpListener with their verb, headers and payload.
+    /// HTTP requests reach a loopback HttpListener with their verb, headers and payload.
     /// </summary>
     public class HttpRequestTests
     {

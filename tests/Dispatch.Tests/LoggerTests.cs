@@ -8,7 +8,7 @@ using Xunit;
 namespace Dispatch.Tests
 {
     /// <summary>
-    /// J11: a log line names its time and its caller's file, member and line.
+    /// A log line names its time and its caller's file, member and line.
     /// </summary>
     public class LoggerTests
     {

@@ -14,7 +14,7 @@ using Xunit;
 namespace Dispatch.Tests
 {
     /// <summary>
-    /// J9: the action list is saved by SaveItems and loaded back by MainListViewModel.
+    /// The action list is saved by SaveItems and loaded back by MainListViewModel.
     /// </summary>
     public class PersistenceTests
     {

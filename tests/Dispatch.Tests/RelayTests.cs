@@ -15,7 +15,7 @@ using Xunit;
 namespace Dispatch.Tests
 {
     /// <summary>
-    /// J5: a relay controller reads, flips and polls the ADAM-6060's relays.
+    /// A relay controller reads, flips and polls the ADAM-6060's relays.
     /// </summary>
     public class RelayTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace Dispatch.Tests
 {
     /// <summary>
-    /// J9: settings reach Dispatch.bin and come back at the next load.
+    /// Settings reach Dispatch.bin and come back at the next load.
     /// </summary>
     public class SettingsTests
     {
